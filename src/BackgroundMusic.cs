@@ -10,7 +10,15 @@ public class BackgroundMusic : MonoBehaviour
 
     private void Awake()
     {
-        
-
+        // The first music object is kept across scene loads; a later copy destroys itself.
+        if (backgroundMusic == null)
+        {
+            backgroundMusic = this;
+            DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
     }
 }

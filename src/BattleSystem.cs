@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 // handles entire battle system, HUD shows health bars as seen in scene, enables button functionalities, etc. 
-public enum BattleState {START, PLAYERTURN, WON, LOST, ENEMYTURN } 
 
 // this script handles what occurs during the INSTANCE of the battle
 public class BattleSystem : MonoBehaviour, IDataPersistence

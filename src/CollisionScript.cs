@@ -38,6 +38,8 @@ public class CollisionScript : MonoBehaviour
 
     void Start(){
         staticCurrentScene = currentScene;
+        enemyArr = new GameObject[] { enemy1, enemy2, enemy3, enemy4, enemy5 };
+        enemyArrLength = enemyArr.Length;
         im = GameObject.Find("/InventoryCanvas").GetComponent<InventoryManager>();
         im.hideInventory();
     }

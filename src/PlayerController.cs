@@ -63,8 +63,8 @@ public class PlayerController : MonoBehaviour, IDataPersistence
         rb = GetComponent<Rigidbody2D>();
         animator = GetComponent<Animator>();
         SpriteRenderer = GetComponent<SpriteRenderer>();
-        // When CollisionScript.start is nonzero, the player starts at playersLastPosition,
-        // whatever that field holds at that moment.
+        // When CollisionScript.start is nonzero, the player starts at playersLastPosition, the
+        // position LoadData restored.
         if (CollisionScript.start != 0)
         {
             rb.position = playersLastPosition;
@@ -77,9 +77,11 @@ public class PlayerController : MonoBehaviour, IDataPersistence
     {
         // The position is restored only for a scene marked visited. SaveData marks the active
         // scene on every save.
-        if (data.isWorldVisited[SceneManager.GetActiveScene().name] == true)
+        data.isWorldVisited.TryGetValue(SceneManager.GetActiveScene().name, out bool visited);
+        if (visited == true)
         {
             this.transform.position = data.playersLastPosition;
+            playersLastPosition = data.playersLastPosition;
         }
     }
 

@@ -184,9 +184,11 @@ public class TyperDryrun : MonoBehaviour
     {
         if(!isDryrunComplete)
         {
-             // No backspace handling is called here, so the '\b' skipped in CheckInput removes
-             // nothing.
              CheckInput();
+             if (Input.GetKeyDown(KeyCode.Backspace))
+             {
+                 RemoveLetter();
+             }
         }
     }
 }
