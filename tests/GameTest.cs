@@ -16,6 +16,12 @@ public abstract class GameTest
     protected GameTest()
     {
         Host.Reset();
+        // the game's static state, as a new run of the program starts with it
+        BattleSystem.playerSkippedTurn = BattleSystem.win = false;
+        BattleSystem.counter = CollisionScript.start = DialogueTrigger.npcParchmentCounter = 0;
+        DialogueTrigger.npcHIT = DialogueTrigger.enemyName = null;
+        Unit.playerCurrentHP = Unit.playerCurrentMP = Unit.goblinCurrentHP = 100;
+        Unit.boarCurrentHP = 60;
     }
 
     /// <summary>Registers a scene, loads it and runs the frame in which its scripts start.</summary>

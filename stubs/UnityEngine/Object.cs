@@ -121,8 +121,13 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            if (typeof(T) == typeof(RectTransform)) return (T)(Component)MakeRect();
-            var c = (T)Activator.CreateInstance(typeof(T), true);
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == typeof(RectTransform)) return MakeRect();
+            var c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             Host.Added(c);
             return c;
