@@ -35,9 +35,10 @@ namespace UnityEngine
 
         static string NewDataPath() { return Path.Combine(Path.GetTempPath(), "unity-host-" + Guid.NewGuid().ToString("N")); }
 
-        /// <summary>One entry of the build settings; build creates the scene's objects.</summary>
+        /// <summary>One entry of the build settings, replacing one of the same name; build creates the scene's objects.</summary>
         public static void AddScene(string name, int buildIndex, Action build)
         {
+            scenes.RemoveAll(s => s.Item1 == name);
             scenes.Add(Tuple.Create(name, buildIndex, build));
         }
 
