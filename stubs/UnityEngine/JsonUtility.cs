@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: JsonUtility with Unity's rules (public and [SerializeField] fields
+// Stand-in for the Unity engine: JsonUtility (ToJson, FromJson) with Unity's rules (public and [SerializeField] fields
 // of [Serializable] types, lists and arrays of them, ISerializationCallbackReceiver called around
 // them; no dictionaries, properties or references to engine objects). Newtonsoft.Json writes and
 // reads the JSON text itself.
@@ -14,8 +14,6 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
         public static string ToJson(object obj, bool prettyPrint)
         {
             return obj == null ? "" : Write(obj).ToString(prettyPrint ? Formatting.Indented : Formatting.None);
@@ -26,11 +24,6 @@ namespace UnityEngine
             object target = Activator.CreateInstance(typeof(T), true);
             Read(JObject.Parse(json), target);
             return (T)target;
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            Read(JObject.Parse(json), objectToOverwrite);
         }
 
         static IEnumerable<FieldInfo> Fields(Type type)

@@ -13,7 +13,7 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+        float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public void Normalize()
         {
@@ -72,8 +72,6 @@ namespace UnityEngine
 
         public static Color white { get { return new Color(1, 1, 1); } }
         public static Color red { get { return new Color(1, 0, 0); } }
-
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
     public static class Mathf

@@ -73,8 +73,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -216,8 +214,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
+        public string tag { get { return gameObject.tag; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }
@@ -282,11 +279,7 @@ namespace UnityEngine
         public Vector3 position { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value); }
-        }
+        public Transform parent { get { return parentTransform; } }
 
         public void SetParent(Transform parent)
         {

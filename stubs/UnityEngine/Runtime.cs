@@ -8,11 +8,11 @@ namespace UnityEngine
     {
         /// <summary>The last frame's length, scaled by timeScale.</summary>
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
     }
 
-    public enum KeyCode { None, Backspace, Return, Escape, KeypadEnter, LeftShift, RightShift, F1 }
+    public enum KeyCode { Backspace, Return, Escape, KeypadEnter, LeftShift, RightShift, F1 }
 
     public static class Input
     {
