@@ -56,7 +56,7 @@ public class SaveTests : GameTest
     PlayerController player;
     GameObject boar;
 
-    void World(string name)
+    void World()
     {
         Set(Make<DataPersistenceManager>("DataPersistenceManager"), "fileName", "data.game");
         GameObject go = Make("Player");
@@ -74,9 +74,9 @@ public class SaveTests : GameTest
     [Fact]
     public void J2_SavedWorldsRestoreThePlayerAndDefeatedEnemies()
     {
-        Host.AddScene("World 1.2", 40, () => World("World 1.2"));
+        Host.AddScene("World 1.2", 40, World);
         Host.AddScene("BattleScene", 0, () => BuildBattle("boar-1"));
-        Load("World 1.1", () => World("World 1.1"));
+        Load("World 1.1", World);
         DataPersistenceManager.instance.NewGame();
         player.transform.position = Vector3Of(3, 4);
         Host.Frame();

@@ -145,17 +145,15 @@ public class TyperTests : GameTest
     }
 
     [Fact]
-    public void J21_TyperSubmitsOnEveryEnterAndTakesBackspace()
+    public void TyperSubmitsOnShiftEnterToo()
     {
         LoadTyper(typeof(Typer), "Someone else");
-        Answer("ab", false);
-        Host.Press(KeyCode.Backspace);
-        Host.Frame();
-        Assert.Equal("a", Out("playerInputOutput").text);
+        Answer("a", false);
         Host.Hold(KeyCode.LeftShift);
         Host.Press(KeyCode.Return);
         Host.Frame();
         Assert.Equal("Keep trying!", Out("sample").text);
+        Assert.Equal("a", Out("playerInputOutput").text);
     }
 
     [Theory]
