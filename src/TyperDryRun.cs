@@ -143,7 +143,7 @@ public class TyperDryrun : MonoBehaviour
         for (int i = 0; i < typedLetter.Length; i++)
         {
             char inputChar = typedLetter[i];
-            if (inputChar != '\b') // Exclude backspace character
+            if (inputChar != '\b' && inputChar != '\n') // Exclude backspace and Enter characters
             {
                 EnterLetter(inputChar.ToString());
             }

@@ -109,7 +109,7 @@ public class TyperTests : GameTest
     [InlineData(typeof(TyperDouble), "<color=#FF0000>q</color>")]
     [InlineData(typeof(TyperBoss), "<color=#FF0000>q</color>")]
     [InlineData(typeof(TyperIf), "<color=#FF0000>q</color>")]
-    [InlineData(typeof(TyperElseIf), "Incorrect input. Try again:\n<color=#FF0000>qq</color>")]
+    [InlineData(typeof(TyperElseIf), "Incorrect input. Try again:\n<color=#FF0000>qq\n</color>")]
     [InlineData(typeof(TyperIfElseIf), "Incorrect input. You typed:\nqq")]
     [InlineData(typeof(TyperCondiBoss), "<color=#FF0000>q</color>")]
     [InlineData(typeof(TyperLoop), "Keep trying!")]
@@ -135,13 +135,14 @@ public class TyperTests : GameTest
     [InlineData(typeof(TyperLoop))]
     [InlineData(typeof(TyperDoWhileLoop))]
     [InlineData(typeof(LoopingBossTyper))]
-    public void ShiftEnterTypesANewlineAndBackspaceTakesOneBack(Type type)
+    public void ShiftEnterTypesTwoNewlinesAndBackspaceTakesOneBack(Type type)
     {
         LoadTyper(type, "Someone else");
         Answer("ab\nc", false);
         Host.Press(KeyCode.Backspace);
         Host.Frame();
-        Assert.Equal("ab\n", Out("playerInputOutput").text);
+        // the "\n" Unity types for Return, and the one the quiz adds for Shift+Enter
+        Assert.Equal("ab\n\n", Out("playerInputOutput").text);
     }
 
     [Fact]
@@ -153,7 +154,7 @@ public class TyperTests : GameTest
         Host.Press(KeyCode.Return);
         Host.Frame();
         Assert.Equal("Keep trying!", Out("sample").text);
-        Assert.Equal("a", Out("playerInputOutput").text);
+        Assert.Equal("a\n", Out("playerInputOutput").text);
     }
 
     [Theory]

@@ -99,10 +99,15 @@ namespace UnityEngine
         /// <summary>Input.inputString holds text on the next frame.</summary>
         public static void Type(string text) { typed += text; }
 
-        /// <summary>GetKeyDown and GetKey are true for key on the next frame.</summary>
-        public static void Press(KeyCode key) { pressed.Add(key); }
+        /// <summary>GetKeyDown and GetKey are true for key on the next frame; Return and KeypadEnter type "\n", Backspace "\b".</summary>
+        public static void Press(KeyCode key)
+        {
+            pressed.Add(key);
+            if (key == KeyCode.Return || key == KeyCode.KeypadEnter) typed += "\n";
+            else if (key == KeyCode.Backspace) typed += "\b";
+        }
 
-        public static void Hold(KeyCode key) { pressed.Add(key); held.Add(key); }
+        public static void Hold(KeyCode key) { Press(key); held.Add(key); }
 
         public static void Release(KeyCode key) { held.Remove(key); }
 
@@ -146,7 +151,7 @@ namespace UnityEngine
                 if (waiting.Count == 0) return;
                 foreach (MonoBehaviour b in waiting)
                 {
-                    if (b.started || b.destroyed) continue;
+                    if (b.started || b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
                     b.started = true;
                     Call(b, "Start", null);
                 }
