@@ -63,24 +63,17 @@ public class InventoryManager : MonoBehaviour
         return quantity;
     }
 
-    //called by an item slot's button: a used item is taken out of the inventory
+    //called by an item slot's button: only a held item is used, and a used one is taken out of the inventory
     public void UseItem(string itemName)
     {
+        ItemSlot slot = System.Array.Find(itemSlot, s => s.quantity > 0 && s.itemName == itemName);
+        if (slot == null)
+        {
+            return;
+        }
         foreach (ItemSO item in itemSOs)
         {
             if (item.itemName == itemName && item.UseItem())
-            {
-                RemoveOne(itemName);
-                return;
-            }
-        }
-    }
-
-    private void RemoveOne(string itemName)
-    {
-        foreach (ItemSlot slot in itemSlot)
-        {
-            if (slot.quantity > 0 && slot.itemName == itemName)
             {
                 slot.quantity--;
                 if (slot.quantity == 0)

@@ -40,6 +40,7 @@ public class MainMenu : MonoBehaviour, IDataPersistence
         DisableMenuButtons();
         //Create a new game - which will initalize out data to a deafult state.
         DataPersistenceManager.instance.NewGame();
+        CollisionScript.start = 0;
         //load the gameplay scene
         SceneManager.LoadSceneAsync(40);
     }

@@ -200,6 +200,12 @@ public class BattleTests : GameTest
         Assert.Equal(200, battle.playerHp.sizeDelta.x, 3);
         Assert.Equal(0, inventory.itemSlot[0].quantity);
         Assert.Null(inventory.itemSlot[0].itemName);
+
+        Unit.playerCurrentHP = 70;
+        inventory.UseItem("Health Potion");
+        Assert.Equal(70, Unit.playerCurrentHP);
+        Assert.Equal(0, inventory.itemSlot[0].quantity);
+        Assert.Null(inventory.itemSlot[0].itemName);
     }
 
     [Fact]

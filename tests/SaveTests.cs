@@ -27,7 +27,7 @@ public class SaveTests : GameTest
     {
         Unit.playerCurrentHP = 10;
         Unit.boarCurrentHP = 5;
-        Host.AddScene("World 1.1", 3, () => { });
+        Host.AddScene("World 1.2", 40, () => { World(); player.transform.position = Vector3Of(7, 8); });
         Load("MainMenueScene", MainMenuScene, 0);
 
         Assert.Equal(100, Unit.playerCurrentHP);
@@ -41,14 +41,27 @@ public class SaveTests : GameTest
         Assert.Equal(40, SceneManagerIndex());
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "data.game")));
 
+        // after a battle, New Game again starts where the scene places the player
+        CollisionScript.start = 1;
         Host.Frame();
+        BackToMenu();
+        Assert.True(continueGame.interactable);
+        menu.OnNewGameClicked();
+        Host.Frame();
+        Host.Frame();
+        Assert.Equal(Vector3Of(7, 8), player.transform.position);
+
+        BackToMenu();
+        menu.OnContinueGameClicked();
+        Host.Frame();
+        Assert.Equal("World 1.2", ActiveScene);
+    }
+
+    static void BackToMenu()
+    {
         UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenueScene");
         Host.Frame();
         Host.Frame();
-        Assert.True(continueGame.interactable);
-        menu.OnContinueGameClicked();
-        Host.Frame();
-        Assert.Equal("World 1.1", ActiveScene);
     }
 
     static int SceneManagerIndex() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
