@@ -163,7 +163,8 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
     }
 
     /// <summary>
-    /// This spawns both units, fills the HUDs, then sets PLAYERTURN after 2 seconds.
+    /// This spawns both units, fills the HUDs, then sets PLAYERTURN after 2 seconds, unless the
+    /// enemy's turn is running then.
     /// </summary>
     IEnumerator SetupBattle() // brings forth the player and enemy in their respective unit positions; assigns dialogue and HUD, updates HUD, and displays starting turn.
     {
@@ -179,14 +180,16 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
         playerHUD.SetHUD(playerUnit); // displays the player's health bars and updates the statistics / changes display as seen in battle scene
         enemyHUD.SetEnemyHUD(enemyUnit); // displays the enemy's health bars
         yield return new WaitForSeconds(2f);   
+        if (state == BattleState.ENEMYTURN)
+            yield break;
 
         state = BattleState.PLAYERTURN;
         PlayerTurn(); // shows player's option in the players turn after the startup
     }
 
     /// <summary>
-    /// This waits the same 2 seconds as SetupBattle so the player turn can be set first. Every
-    /// branch under result 1 ends in PlayerAttack.
+    /// This waits the same 2 seconds as SetupBattle so the player turn can be set first. Under
+    /// result 1 the player attacks, unless the player has no MP.
     /// </summary>
     IEnumerator CheckResult(){
         yield return new WaitForSeconds(2f);
@@ -204,6 +207,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
                     StartCoroutine(WaitAndReturnToPlayerTurn());
                     new WaitForSeconds(1.5f);
                     yield return new WaitForSeconds(2f);
+                    yield break;
             }
             DisableButtons();
             StartCoroutine(PlayerAttack());
@@ -299,7 +303,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
             win = true;
             _defeated = true;
             dialogueText.text = "You won the battle!";
-            Destroy(enemyPrefab.gameObject); // kill the enemy object thereby kill the battle scene!!
+            Destroy(enemyUnit.gameObject); // kill the enemy object thereby kill the battle scene!!
         }
         else if (state == BattleState.LOST)
         {
@@ -345,7 +349,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
                     break;
             }
             
-            Destroy(playerPrefab.gameObject); // kill the player object thereby killing the battle scene!!
+            Destroy(playerUnit.gameObject); // kill the player object thereby killing the battle scene!!
         }
 
         // Only Typer's result is cleared by this call.
@@ -461,6 +465,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
             new WaitForSeconds(1.5f);
             StartCoroutine(WaitAndReturnToPlayerTurn());
             new WaitForSeconds(1.5f);
+            return;
         }
 
         // Presses 1 to 3 charge. From the 4th press on, the message shows and no charge happens
@@ -493,18 +498,20 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
     }
 
     /// <summary>
-    /// Only attack and heal are toggled here. Charge is gated by state and counter.
+    /// Attack, heal and charge are toggled together, so no second action starts while one runs.
     /// </summary>
     private void DisableButtons()
     {
         attackButton.interactable = false;
         healButton.interactable = false;
+        chargeButton.interactable = false;
     }
 
     private void EnableButtons()
     {
         attackButton.interactable = true;
         healButton.interactable = true;
+        chargeButton.interactable = true;
     }
 
     /// <summary>

@@ -44,7 +44,7 @@ public class ItemSO : ScriptableObject
             {
                 return false;
             }
-            u.Heal2(100);
+            u.Heal2(amountToChangeStat);
             bs.updateHUD();
             
             return true;
@@ -55,7 +55,7 @@ public class ItemSO : ScriptableObject
             {
                 return false;
             }
-            u.MPCharge2(100);
+            u.MPCharge2(amountToChangeStat);
             bs.updateHUD();
             return true;
         }

@@ -22,7 +22,7 @@ public class LoopingBossTyper : MonoBehaviour
     /// </summary>
     private static int currentLoopQuestionIndex = 0;
     /// <summary>
-    /// Also static, but Start sets it back to 2 every time this component starts.
+    /// Also static, so the skips left are kept between scene loads until ResetSkips.
     /// </summary>
     private static int remainingSkips = 2;
 
@@ -77,7 +77,6 @@ public class LoopingBossTyper : MonoBehaviour
     void Start()
     {
         isCorrect = 0;
-        ResetSkips();
         UpdateSkipDisplay();
         // The prompt is only set here against NecroBoss. Otherwise syntaxToTypeOutput keeps the
         // text it has in the scene.
@@ -198,7 +197,7 @@ public class LoopingBossTyper : MonoBehaviour
             isLoopCodeComplete = true;
 
             // Only questions 0 to 3 advance. A match on question 4 leaves isLoopCodeComplete true,
-            // which stops Update from reading keys.
+            // which stops Update from reading keys, and still wins the turn.
             if (currentLoopQuestionIndex < 4)
             {
                 currentLoopQuestionIndex++; // Move to the next question
@@ -214,6 +213,11 @@ public class LoopingBossTyper : MonoBehaviour
             else
             {
                 highlightedText += "\n<color=#00FF00>Congratulations! You've completed the challenge!</color>";
+                isCorrect = 1;
+                if (DialogueTrigger.npcHIT == "NecroBoss")
+                {
+                    SceneManager.LoadScene("BattleSceneBoss3");
+                }
             }
         }
         else
@@ -258,18 +262,18 @@ public class LoopingBossTyper : MonoBehaviour
         switch (questionIndex)
         {
             case 0:
-                // For loop to print 'Hello' 5 times
-                return @"i\s*<\s*5\s*;\s*i\+\+"; // Ensure flexible spacing
+                // For loop to print 'Hello' 5 times, from i = 1
+                return @"i\s*(<=\s*5|<\s*6)\s*;\s*i\+\+"; // Ensure flexible spacing
             case 1:
-                // Lines may be separated by commas, spaces or newlines. "Counting: 1, Counting: 2,
-                // Counting: 3" matches.
-                return @"(?s)\s*Counting:\s*1\s*([,\s\n]+Counting:\s*2\s*([,\s\n]+Counting:\s*3)?)?([,\s\n]+Counting:\s*4)?([,\s\n]+Counting:\s*5)?\s*"; // Flexible whitespace around commas
+                // Lines may be separated by commas, spaces or newlines. Only "Counting: 1, Counting:
+                // 2, Counting: 3" matches, and nothing else around it.
+                return @"(?s)^\s*Counting:\s*1\s*[,\s\n]+Counting:\s*2\s*[,\s\n]+Counting:\s*3\s*$"; // Flexible whitespace around commas
             case 2:
                 // Do-while loop to print 'Charging' until battery reaches 100:
                 return @"(?s)\s*battery\s*<\s*100\s*|\s*battery\s*<=\s*99\s*|\s*100\s*>\s*battery\s*|\s*99\s*>=\s*battery\s*";
             case 3:
-                // Loop with break statement
-                return @"(?s)\s*Number:\s*1\s*([,\s\n]+Number:\s*2)?([,\s\n]+Number:\s*3)?([,\s\n]+Number:\s*4)?([,\s\n]+Number:\s*5)?\s*";
+                // Loop with break statement: the break at 3 leaves only the first two lines
+                return @"(?s)^\s*Number:\s*1\s*[,\s\n]+Number:\s*2\s*$";
             case 4:
                 // Nested for loop to print a 3x3 grid of stars
                 return @"\s*j\s*<=\s*3\s*|\s*j\s*<\s*4\s*|\s*3\s*>=\s*j\s*|\s*4\s*>\s*j\s*"; // Flexible inner loop condition
@@ -292,12 +296,12 @@ public class LoopingBossTyper : MonoBehaviour
 
     void CheckInput()
     {
-        // inputString holds the characters typed this frame. Backspace arrives in it as '\b' and
-        // is handled through key state in CheckBackspace instead.
+        // inputString holds the characters typed this frame. Backspace and Enter arrive in it as
+        // '\b' and '\n' and are handled through key state instead.
         string input = Input.inputString;
         foreach (char letter in input)
         {
-            if (letter != '\b') // Ignore backspace for typing
+            if (letter != '\b' && letter != '\n') // Ignore backspace and Enter for typing
             {
                 EnterLoopLetter(letter.ToString());
             }

@@ -62,9 +62,9 @@ public class Typer : MonoBehaviour
 
     private void ResetTimer()
     {
-        // Does not stop the coroutine already running, so each question load adds another
-        // countdown alongside any earlier one.
+        // Stops the countdown already running, so each question has one.
         timerRunning = false;
+        StopAllCoroutines();
         StartTimer();
     }
 
@@ -120,9 +120,8 @@ public class Typer : MonoBehaviour
         {
             isCodeComplete = true;
             sample.text = "Successful!";
-            // Not wrapped; after question 4 the index becomes 5, where the pattern is empty and
-            // any input matches.
-            currentQuestionIndex += 1;
+            // After question 4 this returns to question 0.
+            currentQuestionIndex = (currentQuestionIndex + 1) % 5;
             isCorrect = 1;
             timerRunning = false;
             if (DialogueTrigger.npcHIT == "NPC")
@@ -170,9 +169,8 @@ public class Typer : MonoBehaviour
             case 2:
                 return @"^\s*System\.out\.\s*(println|print)\s*\(\s*Greetings\s*\+\s*""\s*my\s*name\s*is\s*""\s*\+\s*name\s*\)\s*;\s*$";
             case 3:
-                // The prompt prints " The " + printer2 + " does not have any ink left ", yet the
-                // accepted answer is only the printer name.
-                return @"(?i)^\s*Big\s+Printer\s*$";
+                // The prompt prints " The " + printer2 + " does not have any ink left ".
+                return @"(?i)^\s*The\s+Big\s+Printer\s+does\s+not\s+have\s+any\s+ink\s+left\s*$";
             case 4:
                 // Expects both blanks as words separated by whitespace, in order, e.g. "person1
                 // person2".
@@ -199,7 +197,7 @@ public class Typer : MonoBehaviour
         string input = Input.inputString;
         foreach (char letter in input)
         {
-            if (letter != '\b') // Not backspace
+            if (letter != '\b' && letter != '\n') // Not backspace or Enter
             {
                 EnterLetter(letter.ToString());
             }
@@ -240,9 +238,8 @@ public class Typer : MonoBehaviour
     public void OnSkipButtonClick()
     {
         Debug.Log("Skipping turn due to timeout.");
-        // No limit and no wrap, unlike the other typers; index 5 and above reaches the default
-        // cases.
-        currentQuestionIndex += 1;
+        // No limit, unlike the other typers; after question 4 this returns to question 0.
+        currentQuestionIndex = (currentQuestionIndex + 1) % 5;
         if (DialogueTrigger.npcHIT == "NPC")
         {
             BattleSystem.playerSkippedTurn = true;

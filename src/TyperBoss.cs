@@ -82,13 +82,12 @@ public class TyperBoss : MonoBehaviour
     }
 
     /// <summary>
-    /// Start runs again after every reload of this scene, so skips go back to 2 on each visit while
-    /// the question index carries over.
+    /// Start runs again after every reload of this scene; the skips left and the question index
+    /// carry over.
     /// </summary>
     private void Start()
     {
         isCorrect = 0;
-        ResetSkips(); // Reset the skips count at the start of the game
         UpdateSkipDisplay(); // Ensure the display is updated at the start
 
         // Without this NPC no prompt is set and no timer starts, though Update still collects
@@ -122,12 +121,12 @@ public class TyperBoss : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing timerRunning does not stop a coroutine already running; StartTimer adds a new one
-    /// beside it.
+    /// Stops the countdown already running before StartTimer adds a new one.
     /// </summary>
     private void ResetTimer()
     {
         timerRunning = false;
+        StopAllCoroutines();
         StartTimer();
     }
 
@@ -244,8 +243,8 @@ public class TyperBoss : MonoBehaviour
             isBossCodeComplete = true;
             timerRunning = false;
 
-            // Only questions 0..3 advance; a correct answer to question 4 shows the win message
-            // instead.
+            // Only questions 0..3 advance; a correct answer to question 4 also shows the win
+            // message.
             if (currentBossQuestionIndex < 4)
             {
                 currentBossQuestionIndex++;
@@ -261,6 +260,11 @@ public class TyperBoss : MonoBehaviour
             else
             {
                 highlightedInput += "\n<color=#00FF00>Congratulations! You've defeated the boss!</color>";
+                isCorrect = 1;
+                if (DialogueTrigger.npcHIT == "OgreBoss")
+                {
+                    SceneManager.LoadScene("BattleSceneBoss1");
+                }
             }
         }
         else
@@ -326,12 +330,12 @@ public class TyperBoss : MonoBehaviour
 
     private void CheckInput()
     {
-        // Input.inputString holds this frame's typed characters; '\b' is filtered here because
-        // backspace is handled by CheckBackspace instead.
+        // Input.inputString holds this frame's typed characters; '\b' and '\n' are filtered here
+        // because backspace and Enter are handled below.
         string inputString = Input.inputString;
         foreach (char c in inputString)
         {
-            if (c != '\b')
+            if (c != '\b' && c != '\n')
             {
                 EnterLetter(c.ToString());
             }

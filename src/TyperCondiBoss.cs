@@ -65,10 +65,8 @@ public class TyperCondiBoss : MonoBehaviour
 
     private void Start()
     {
-        // Start runs on each visit, so skips reset to 2 each time while the question index is
-        // kept.
+        // Start runs on each visit; the skips left and the question index are kept.
         isCorrect = 0;
-        ResetSkips(); // Reset the skips count at the start of the game
         UpdateSkipDisplay(); // Ensure the display is updated at the start
 
         if (DialogueTrigger.npcHIT == "GoblinKingBoss")
@@ -231,8 +229,8 @@ public class TyperCondiBoss : MonoBehaviour
                 return @"\s*High\s*(\n\s*)*"; //to be answered "High" only
 
             case 2:
-                // The alternation means either condition alone is enough to count as correct.
-                return @"score\s*>=\s*90\s*(\n\s*)*|\s*score\s*>=\s*75\s*(\n\s*)*";
+                // Both conditions, in order, one per blank.
+                return @"score\s*>=\s*90\s*,?\s*(\n\s*)*score\s*>=\s*75\s*(\n\s*)*";
 
             case 3:
                 return @"num\s*%\s*2\s*==\s*0\s*(\n\s*)*";
@@ -259,11 +257,11 @@ public class TyperCondiBoss : MonoBehaviour
 
     private void CheckInput()
     {
-        // Typed characters only update the buffer; the input text is refreshed only on submit.
+        // Typed characters update the buffer and the input text.
         string inputString = Input.inputString;
         foreach (char c in inputString)
         {
-            if (c != '\b')
+            if (c != '\b' && c != '\n')
             {
                 EnterCondiBossLetter(c.ToString());
             }
@@ -294,6 +292,7 @@ public class TyperCondiBoss : MonoBehaviour
     private void EnterCondiBossLetter(string typedLetter)
     {
         typedCondiBossCode += typedLetter;
+        UpdateCodeOutput();
     }
 
     private void RemoveCondiBossLetter()
@@ -301,6 +300,7 @@ public class TyperCondiBoss : MonoBehaviour
         if (typedCondiBossCode.Length > 0)
         {
             typedCondiBossCode = typedCondiBossCode.Substring(0, typedCondiBossCode.Length - 1);
+            UpdateCodeOutput();
         }
     }
 

@@ -69,8 +69,8 @@ public class TyperDoWhileLoop : MonoBehaviour
     }
 
     /// <summary>
-    /// Static like the question index, but Start calls ResetSkips, so every scene load gives 2
-    /// skips again.
+    /// Static like the question index, so the skips left are kept between scene loads until
+    /// ResetSkips.
     /// </summary>
     private static int remainingSkips = 2; // Limit the number of skips for this typer only
 
@@ -85,7 +85,6 @@ public class TyperDoWhileLoop : MonoBehaviour
         // Clear the result of the earlier visit so the battle does not count an old correct answer
         // again.
         isCorrect = 0;
-        ResetSkips();
         UpdateSkipDisplay(); 
 
         // The prompt is filled only for this NPC; for any other NPC the prompt text stays as it is
@@ -211,9 +210,9 @@ public class TyperDoWhileLoop : MonoBehaviour
         for (int i = 0; i < typedLetter.Length; i++)
         {
             char inputChar = typedLetter[i];
-            // Backspace comes through inputString as '\b'; it is skipped here and handled by
-            // CheckBackspace, so one press does not act twice.
-            if (inputChar != '\b') // Exclude backspace character
+            // Backspace and Enter come through inputString as '\b' and '\n'; they are skipped here
+            // and handled below, so one press does not act twice.
+            if (inputChar != '\b' && inputChar != '\n') // Exclude backspace and Enter characters
             {
                 EnterLetter(inputChar.ToString());
             }
@@ -321,7 +320,7 @@ public class TyperDoWhileLoop : MonoBehaviour
         {
 
             case 0: 
-                return @"do\s*FIREBALL\s*while\s*\(\s*count\s*<=\s*5\s*\)\s*;";
+                return @"do\s*""?FIREBALL""?\s*while\s*\(\s*count\s*<=\s*5\s*\)\s*;";
             case 1:
                 // Takes the two printed lines in any spacing or comma order, e.g. "Health: 95,
                 // Health: 100 Full health"; 90+5=95 and 95+5=100, and the loop ends when health

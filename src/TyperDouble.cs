@@ -38,12 +38,11 @@ public class TyperDouble : MonoBehaviour
     }
 
     /// <summary>
-    /// Start runs on each visit, so skips reset to 2 while the question index is kept.
+    /// Start runs on each visit and keeps both the question index and the skips left.
     /// </summary>
     private void Start()
     {
         isCorrect = 0;
-        ResetSkips(); // Reset the skips count at the start of the game
         UpdateSkipDisplay(); // Ensure the display is updated at the start
         if (DialogueTrigger.npcHIT == "NPC (2)")
         {
@@ -52,12 +51,12 @@ public class TyperDouble : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the other typers this does not clear typedCode; callers that need a fresh answer
-    /// clear it first.
+    /// Clears the typed answer and shows the prompt for the current index.
     /// </summary>
     private void SetCurrentCode()
 
     {
+        typedCode = string.Empty;
         syntaxToTypeOutput.text = GetPromptForCurrentQuestion(currentQuestionIndex);
         displayMistakesOutput.text = string.Empty;
         playerInputOutput.text = string.Empty;
@@ -186,7 +185,7 @@ public class TyperDouble : MonoBehaviour
         string inputString = Input.inputString;
         foreach (char c in inputString)
         {
-            if (c != '\b') // Ignore backspace
+            if (c != '\b' && c != '\n') // Ignore backspace and Enter
             {
                 EnterDoubleLetter(c.ToString());
             }
@@ -233,14 +232,13 @@ public class TyperDouble : MonoBehaviour
     {
         playerInputOutput.text = typedCode;
 
-        // Index 5 and beyond falls to the default case in ValidateCode and never validates.
         if (ValidateCode(typedCode, currentQuestionIndex))
         {
             isCodeComplete = true;
             syntaxToTypeOutput.text = string.Empty;
             sample.text = "Successful!";
-            // Has no upper bound, so after question 4 the index becomes 5.
-            currentQuestionIndex++;
+            // After question 4 this returns to question 0.
+            currentQuestionIndex = (currentQuestionIndex + 1) % 5;
             isCorrect = 1;
             timerRunning = false;
 
@@ -314,8 +312,8 @@ public class TyperDouble : MonoBehaviour
     private bool CheckCompleteCase3(string typedCode)
     {
         // Expected value: 33.23 + 5.50 * 23.10 = 33.23 + 127.05 = 160.28, because * binds tighter
-        // than +. The unescaped "." matches any character.
-        string pattern = @"^\s*160.28\s*$";
+        // than +.
+        string pattern = @"^\s*160\.28\s*$";
         return Regex.IsMatch(typedCode, pattern, RegexOptions.IgnoreCase);
     }
 
@@ -373,7 +371,7 @@ public class TyperDouble : MonoBehaviour
                 return @"System\.out\.(println|print)\s*\(\s*""enemy damage and crit chance are ""\s*\+\s*(DAMAGE|damage|Damage)\s*\+\s*"" and ""\s*\+\s*(CRIT|crit|Crit)\s*\);";
 
             case 3:
-                return @"^\s*160.28\s*$";
+                return @"^\s*160\.28\s*$";
             case 4:
                 return @"^\s*double\s+OverAllPoints\s+(BossHealth\s+BossMana|BossMana\s+BossHealth)\s*$";
 
@@ -382,12 +380,12 @@ public class TyperDouble : MonoBehaviour
             }
     }
     /// <summary>
-    /// Clearing timerRunning does not stop an earlier coroutine; each call starts another one
-    /// beside it.
+    /// Stops the earlier countdown before starting a new one, so only one runs.
     /// </summary>
     private void ResetTimer()
     {
         timerRunning = false;
+        StopAllCoroutines();
         StartTimer();
     }
 

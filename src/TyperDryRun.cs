@@ -104,9 +104,9 @@ public class TyperDryrun : MonoBehaviour
         {
             for (int i = 0; i < typedInput.Length; i++)
             {
-                // Compares each character with the part the regex matched at the same position; on
-                // a failed match match.Length is 0, so all characters turn red.
-                if (i < match.Length && typedInput[i] == match.Value[i])
+                // Compares each character with the part the regex matched, from where the match
+                // begins; on a failed match match.Length is 0, so all characters turn red.
+                if (i >= match.Index && i - match.Index < match.Length && typedInput[i] == match.Value[i - match.Index])
                 {
                     highlightedInput += typedInput[i];
                 }

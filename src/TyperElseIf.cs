@@ -37,7 +37,6 @@ public class TyperElseIf : MonoBehaviour
     void Start()
     {
         isCorrect = 0;
-        ResetSkips();
         UpdateSkipDisplay();
 
         if (DialogueTrigger.npcHIT == "Miner2")
@@ -105,7 +104,7 @@ public class TyperElseIf : MonoBehaviour
                             "    public static void main(String[] args) {\n" +
                             "        double Target = 23.23; //condition\n" +
                             "        double Get = 22.00;\n" +
-                            "        if (_____ _____ _______) { // n" +  
+                            "        if (_____ _____ _______) { // \n" +  
                             "            System.out.println(\"you get it\");\n" +
                             "        } else {\n" +
                             "            System.out.println(\"Did not reach the target\");\n" +
@@ -145,7 +144,7 @@ public class TyperElseIf : MonoBehaviour
         for (int i = 0; i < typedLetter.Length; i++)
         {
             char inputChar = typedLetter[i];
-            if (inputChar != '\b') // Exclude backspace character
+            if (inputChar != '\b' && inputChar != '\n') // Exclude backspace and Enter characters
             {
                 EnterLetter(inputChar.ToString());
             }
@@ -268,9 +267,10 @@ public class TyperElseIf : MonoBehaviour
                 // IgnoreCase lets "target" match the variable Target from the prompt.
                 return @"Get\s*>=\s*target";
             case 4: 
-                // IsMatch only looks for the pattern inside the input, so the rest of the typed
-                // text does not affect the result.
-                return @"It\s*'?s\s*good\s*to\s*go";
+                // 70 is not greater than 100, so the else text prints. IsMatch only looks for the
+                // pattern inside the input, so the rest of the typed text does not affect the
+                // result.
+                return @"Too\s*much\s*People";
             default: return string.Empty;
         }
     }

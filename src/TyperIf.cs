@@ -39,7 +39,6 @@ public class TyperIf : MonoBehaviour
     void Start()
     {
         isCorrect = 0;
-        ResetSkips();
         UpdateSkipDisplay();
 
         if (DialogueTrigger.npcHIT == "Miner1")
@@ -77,7 +76,7 @@ public class TyperIf : MonoBehaviour
     }
 
     /// <summary>
-    /// Static, but Start calls ResetSkips, so every load of the scene gives 2 skips again.
+    /// Static, so the skips left are kept between scene loads until resetIfCurrentQuestionIndex.
     /// </summary>
     private static int remainingSkips = 2; // Limit the number of skips for this typer only
 
@@ -134,7 +133,7 @@ public class TyperIf : MonoBehaviour
                         "        if (___ ____ _____) { first condition\n" +
                         "        System.out.println(\"legal age\"); \n" +
                         "        }  \n" +
-                        "        if (___ ____ _____) { // second condition\\n" +
+                        "        if (___ ____ _____) { // second condition\n" +
                         "        System.out.println(\"minor\"); \n" +
                         "    }\n" +
                     "}";
@@ -216,7 +215,7 @@ public class TyperIf : MonoBehaviour
         for (int i = 0; i < typedLetter.Length; i++)
         {
             char inputChar = typedLetter[i];
-            if (inputChar != '\b') // Exclude backspace character
+            if (inputChar != '\b' && inputChar != '\n') // Exclude backspace and Enter characters
             {
                 EnterLetter(inputChar.ToString());
             }
@@ -281,9 +280,8 @@ public class TyperIf : MonoBehaviour
             // Highlight the entire input in green for success
             highlightedInput = "<color=#00FF00>" + typedInput + "</color>";
             isIfCodeComplete = true;
-            // Unlike the skip, this increment has no modulo, so after the last question the index
-            // goes to 5 and only the fallback prompt is shown.
-            currentIfQuestionIndex++;
+            // Like the skip, this wraps after the last question back to question 0.
+            currentIfQuestionIndex = (currentIfQuestionIndex + 1) % 5;
             isCorrect = 1;
 
             if (DialogueTrigger.npcHIT == "Miner1")

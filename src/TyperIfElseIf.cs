@@ -30,7 +30,7 @@ public class TyperIfElseIf : MonoBehaviour
     /// </summary>
     private static int currentIfElseIfQuestionIndex = 0;
     /// <summary>
-    /// Starts at 2 and is restored to 2 by Start, ResetSkips and resetIfElseIfCurrentQuestionIndex.
+    /// Starts at 2 and is restored to 2 by ResetSkips and resetIfElseIfCurrentQuestionIndex.
     /// </summary>
     private static int remainingSkips = 2; // Maximum number of skips
 
@@ -79,9 +79,8 @@ public class TyperIfElseIf : MonoBehaviour
         // Cleared on every scene start so a result left over from an earlier attempt is not read
         // as a new correct answer.
         isCorrect = 0;
-        // Skips are refilled on every Start, so the two-skip limit applies per scene load, not per
-        // topic.
-        ResetSkips(); // Reset the skip count when starting a new battle
+        // Skips are not refilled here, so the two-skip limit applies per topic, not per scene
+        // load.
 
         UpdateSkipDisplay(); // Ensure the skip display is updated when the scene starts
 
@@ -151,16 +150,14 @@ public class TyperIfElseIf : MonoBehaviour
         string input = Input.inputString;
         foreach (char letter in input)
         {
-            // Backspace is taken from GetKeyDown in CheckBackspace, so the '\b' character in
-            // inputString is skipped to avoid a double effect.
-            if (letter != '\b') // Not backspace
+            // Backspace and Enter are taken from GetKeyDown below, so the '\b' and '\n'
+            // characters in inputString are skipped to avoid a double effect.
+            if (letter != '\b' && letter != '\n') // Not backspace or Enter
             {
                 EnterIfElseIfLetter(letter.ToString());
             }
         }
 
-        // A plain Enter also arrives in inputString as a newline character, so the typed text can
-        // end with one before it is checked.
         if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
         {
             if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
@@ -218,9 +215,8 @@ public class TyperIfElseIf : MonoBehaviour
         {
             result = $"<color=#00FF00>{typedInput}</color>"; // Set text color to green
             isIfElseIfCodeComplete = true;
-            // Unlike the skip path this does not wrap, so after question 4 the index becomes 5 and
-            // the prompt switch falls to its default case.
-            currentIfElseIfQuestionIndex += 1;
+            // Like the skip path this wraps, so after question 4 the index returns to 0.
+            currentIfElseIfQuestionIndex = (currentIfElseIfQuestionIndex + 1) % 5;
             isCorrect = 1;
             if (DialogueTrigger.npcHIT == "Miner3")
             {
@@ -256,7 +252,8 @@ public class TyperIfElseIf : MonoBehaviour
             case 2:
                 return @"m\s*>\s*20\s*,?\s*m\s*==\s*20\s*,?\s*(\n\s*)*";
             case 3:
-                return @"this\s+is\s+the\s+exact\s+number";
+                // 12 + 13 + 14 + 15 = 54 is at least 30, so the first branch prints.
+                return @"Very\s+low\s+number";
             case 4:
                 return @"Miles\s*([=]{2}|>=)\s*Reach";
             default:

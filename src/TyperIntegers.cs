@@ -59,8 +59,7 @@ public class TyperIntegers : MonoBehaviour
     void Start()
     {
         isCorrect = 0;
-        // Skips are refilled on every scene start, so the limit is two per load.
-        ResetSkips(); // Reset the skip count when starting a new battle
+        // Skips are not refilled here: the two skips last until a lost battle resets the topic.
 
         UpdateSkipDisplay(); // Ensure the skip display is updated when the scene starts
 
@@ -125,7 +124,7 @@ public class TyperIntegers : MonoBehaviour
         string input = Input.inputString;
         foreach (char letter in input)
         {
-            if (letter != '\b') // Not backspace
+            if (letter != '\b' && letter != '\n') // Not backspace or Enter
             {
                 EnterIntegerLetter(letter.ToString());
             }
@@ -180,9 +179,8 @@ public class TyperIntegers : MonoBehaviour
         if (Regex.IsMatch(typedInput, regexPattern, RegexOptions.IgnoreCase | RegexOptions.Multiline))
         {
             result = $"{typedInput}";
-            // Not wrapped, so a correct answer to question 4 moves the index to 5, where the
-            // pattern is empty and matches any input.
-            currentIntegerQuestionIndex += 1;
+            // After question 4 this returns to question 0.
+            currentIntegerQuestionIndex = (currentIntegerQuestionIndex + 1) % 5;
             isCorrect = 1;
             if (DialogueTrigger.npcHIT == "NPC (1)")
             {
@@ -191,11 +189,11 @@ public class TyperIntegers : MonoBehaviour
         }
         else
         {
-            // Compares characters by position against the regex source, not the expected answer,
-            // so escapes such as \s count as mismatches and are marked red.
+            // Compares characters by position against a sample answer to the question.
+            string expectedAnswer = GetExpectedAnswerForQuestion(questionIndex);
             for (int i = 0; i < typedInput.Length; i++)
             {
-                if (i < regexPattern.Length && typedInput[i] == regexPattern[i])
+                if (i < expectedAnswer.Length && typedInput[i] == expectedAnswer[i])
                 {
                     result += typedInput[i];
                 }
@@ -227,6 +225,25 @@ public class TyperIntegers : MonoBehaviour
             case 4:
                 // 15 / 3 = 5 in integer division, so the line may hold only 5 and whitespace.
                 return @"^\s*5\s*$";
+            default:
+                return string.Empty;
+        }
+    }
+
+    private string GetExpectedAnswerForQuestion(int questionIndex)
+    {
+        switch (questionIndex)
+        {
+            case 0:
+                return "int z = x + y;";
+            case 1:
+                return "the answer is -45";
+            case 2:
+                return "num1 num2 answermulti";
+            case 3:
+                return "int AllStock stockOfMeat NewStock";
+            case 4:
+                return "5";
             default:
                 return string.Empty;
         }

@@ -64,8 +64,7 @@ public class TyperLoop : MonoBehaviour
     void Start()
     {
         isCorrect = 0;
-        // Skips are refilled on every scene start, so the limit is two per load.
-        ResetSkips(); // Reset the skip count when starting a new battle
+        // Skips are not refilled here: the two skips last until a lost battle resets the topic.
 
         UpdateSkipDisplay(); // Ensure the skip display is updated when the scene starts
 
@@ -134,7 +133,7 @@ public class TyperLoop : MonoBehaviour
         string input = Input.inputString;
         foreach (char letter in input)
         {
-            if (letter != '\b') // Not backspace
+            if (letter != '\b' && letter != '\n') // Not backspace or Enter
             {
                 EnterLetter(letter.ToString());
             }
@@ -190,9 +189,8 @@ public class TyperLoop : MonoBehaviour
         {
             isLoopCodeComplete = true;
             sample.text = "Correct!";
-            // Not wrapped; after question 4 the index becomes 5 and ValidateCode returns false for
-            // every later answer.
-            currentLoopQuestionIndex += 1;
+            // After question 4 this returns to question 0.
+            currentLoopQuestionIndex = (currentLoopQuestionIndex + 1) % 5;
             isCorrect = 1;
             if (DialogueTrigger.npcHIT == "Cult1")
             {

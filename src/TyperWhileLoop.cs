@@ -23,8 +23,8 @@ public class TyperWhileLoop : MonoBehaviour
     /// </summary>
     private static int currentWhileLoopQuestionIndex = 0;
     /// <summary>
-    /// Static for the same reason, but Start calls ResetSkips, so every load of a scene holding
-    /// this component gives two skips again.
+    /// Static for the same reason; only ResetSkips and resetWhileLoopCurrentQuestionIndex give two
+    /// skips again.
     /// </summary>
     private static int remainingSkips = 2;
     public Text sample;
@@ -79,7 +79,6 @@ public class TyperWhileLoop : MonoBehaviour
     void Start()
     {
         isCorrect = 0;
-        ResetSkips();
         UpdateSkipDisplay();
 
         // TyperLoop is turned off only for "Cult2" so that only this component reads the keyboard;
@@ -148,9 +147,8 @@ public class TyperWhileLoop : MonoBehaviour
         {
             highlightedInput = $"<color=#00FF00>{typedInput}</color>";
             isWhileLoopCodeComplete = true;
-            // Unlike a skip this increment does not wrap, so after question 4 the index reaches 5
-            // and the default prompt branch.
-            currentWhileLoopQuestionIndex++;
+            // Like a skip this increment wraps, so after question 4 the index returns to 0.
+            currentWhileLoopQuestionIndex = (currentWhileLoopQuestionIndex + 1) % 5;
             isCorrect = 1;
             if (DialogueTrigger.npcHIT == "Cult2")
             {
@@ -196,9 +194,9 @@ public class TyperWhileLoop : MonoBehaviour
             case 2:
                 return @"manaleft\s*>=\s*0";
             case 3:
-                return @"while\s*\(\s*AmountNum\s*<=\s*counter\s*\)";
+                return @"while\s*\(\s*AmountNum\s*<=\s*Newcounter\s*\)";
             case 4:
-                return @"while\s*\(\s*LargeAmounts\s*<=\s*NewCounter\s*\)";
+                return @"while\s*\(\s*LargeAmount\s*>=\s*NewCounter\s*\)";
             default:
                 return string.Empty;
         }
@@ -213,6 +211,7 @@ public class TyperWhileLoop : MonoBehaviour
     private void EnterLetter(string typedLetter)
     {
         typedWhileLoopCode += typedLetter;
+        playerInputOutput.text = typedWhileLoopCode;
     }
 
     void RemoveLetter()
@@ -220,6 +219,7 @@ public class TyperWhileLoop : MonoBehaviour
         if (typedWhileLoopCode.Length > 0)
         {
             typedWhileLoopCode = typedWhileLoopCode.Substring(0, typedWhileLoopCode.Length - 1);
+            playerInputOutput.text = typedWhileLoopCode;
         }
     }
 
@@ -241,9 +241,9 @@ public class TyperWhileLoop : MonoBehaviour
         for (int i = 0; i < input.Length; i++)
         {
             char typedChar = input[i];
-            // Character 8 is backspace inside Input.inputString; it is skipped here and handled
-            // once by CheckBackspace instead.
-            if (typedChar == 8)
+            // Character 8 is backspace inside Input.inputString and '\n' is Enter; they are skipped
+            // here and handled once below instead.
+            if (typedChar == 8 || typedChar == '\n')
             {
                 continue;
             }

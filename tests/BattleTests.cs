@@ -8,13 +8,17 @@ public class BattleTests : GameTest
     Battle battle;
 
     /// <summary>A boar battle against "NPC", entered with the given quiz result.</summary>
-    void LoadBattle(int quizResult)
+    void LoadBattle(int quizResult, int heroMp = 100)
     {
         DialogueTrigger.npcHIT = "NPC";
         DialogueTrigger.enemyName = "Boar";
         Typer.isCorrect = quizResult;
         CollisionScript.staticCurrentScene = "World 1.2";
-        Load("BattleScene", () => battle = BuildBattle());
+        Load("BattleScene", () =>
+        {
+            battle = BuildBattle();
+            battle.playerPrefab.GetComponent<Unit>().currentMP = heroMp;
+        });
     }
 
     [Fact]
@@ -37,6 +41,18 @@ public class BattleTests : GameTest
         Assert.Equal("Choose an action to perform", battle.dialogue.text);
         Assert.True(battle.menu.activeSelf);
         Assert.True(battle.attack.interactable);
+    }
+
+    [Fact]
+    public void ACorrectAnswerWithoutMpDoesNotAttack()
+    {
+        LoadBattle(1, 0);
+        Host.Run(2);
+        Assert.Equal("Not enough MP! Use an MP potion to replenish your MP.", battle.dialogue.text);
+        Host.Run(3);
+        Assert.Equal("Choose an action to perform", battle.dialogue.text);
+        Assert.Equal(60, Unit.boarCurrentHP);
+        Assert.Equal(100, Unit.playerCurrentHP);
     }
 
     [Fact]
@@ -111,6 +127,7 @@ public class BattleTests : GameTest
         Assert.Equal(180, battle.playerHp.sizeDelta.x, 3);
         Assert.Equal(50, battle.playerMp.sizeDelta.x, 3);
         Assert.False(battle.heal.interactable);
+        Assert.False(battle.charge.interactable);
         Host.Run(1.5f);
         Assert.Equal(BattleState.ENEMYTURN, battle.system.state);
         Host.Run(4.5f);
@@ -122,7 +139,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void HealAtFullHpAndWithoutMpSpendsNoTurn()
+    public void HealAtFullHpAndHealOrChargeWithoutMpSpendNoTurn()
     {
         LoadBattle(0);
         Host.Run(2);
@@ -140,6 +157,11 @@ public class BattleTests : GameTest
         Host.Run(3);
         Assert.Equal("Choose an action to perform", battle.dialogue.text);
         Assert.Equal(BattleState.PLAYERTURN, battle.system.state);
+
+        battle.system.OnChargeButton();
+        Assert.Equal("Not enough MP! Use an MP potion to replenish your MP.", battle.dialogue.text);
+        Assert.Equal(0, Unit.playerCurrentMP);
+        Assert.Equal(0, BattleSystem.counter);
     }
 
     [Fact]
@@ -185,6 +207,7 @@ public class BattleTests : GameTest
             ItemSO potion = ScriptableObject.CreateInstance<ItemSO>();
             potion.itemName = "Health Potion";
             potion.statToChange = ItemSO.StatToChange.health;
+            potion.amountToChangeStat = 30;
             inventory.itemSOs = new[] { potion };
         });
         inventory.AddItem("Health Potion", 1, null);
@@ -196,8 +219,8 @@ public class BattleTests : GameTest
         battle.system.updateHUD();
         Assert.Equal(80, battle.playerHp.sizeDelta.x, 3);
         inventory.UseItem("Health Potion");
-        Assert.Equal(100, Unit.playerCurrentHP);
-        Assert.Equal(200, battle.playerHp.sizeDelta.x, 3);
+        Assert.Equal(70, Unit.playerCurrentHP);
+        Assert.Equal(140, battle.playerHp.sizeDelta.x, 3);
         Assert.Equal(0, inventory.itemSlot[0].quantity);
         Assert.Null(inventory.itemSlot[0].itemName);
 

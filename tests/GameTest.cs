@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,6 +23,12 @@ public abstract class GameTest
         DialogueTrigger.npcHIT = DialogueTrigger.enemyName = null;
         Unit.playerCurrentHP = Unit.playerCurrentMP = Unit.goblinCurrentHP = 100;
         Unit.boarCurrentHP = 60;
+        foreach (Type quiz in typeof(Typer).Assembly.GetTypes())
+        {
+            foreach (FieldInfo f in quiz.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.Name.EndsWith("QuestionIndex")))
+                f.SetValue(null, 0);
+            quiz.GetMethod("ResetSkips")?.Invoke(null, null);
+        }
     }
 
     /// <summary>Registers a scene, loads it and runs the frame in which its scripts start.</summary>

@@ -21,8 +21,6 @@ public class TyperTests : GameTest
     {
         DialogueTrigger.npcHIT = npc;
         BattleSystem.playerSkippedTurn = false;
-        foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.Name.EndsWith("QuestionIndex")))
-            f.SetValue(null, 0);
         Load("Typer", () =>
         {
             GameObject typers = Make("Typer"), ifObject = Make("TyperIf"), elseIfObject = Make("TyperElseIf"), loopObject = Make("TyperLoop");
@@ -86,7 +84,7 @@ public class TyperTests : GameTest
     [InlineData(typeof(TyperLoop), "Cult1", "BattleScene7", "for (int i = 0; i < 5; i++)")]                     // J29
     [InlineData(typeof(TyperWhileLoop), "Cult2", "BattleScene8", "while (y > 0) CHARGE y--;")]                  // J30
     [InlineData(typeof(TyperDoWhileLoop), "Cult3", "BattleScene9", "do FIREBALL while (count <= 5);")]          // J31
-    [InlineData(typeof(LoopingBossTyper), "NecroBoss", "BattleSceneBoss3", "i < 5; i++")]                       // J32
+    [InlineData(typeof(LoopingBossTyper), "NecroBoss", "BattleSceneBoss3", "i <= 5; i++")]                      // J32
     public void J21to32_ACorrectAnswerWinsTheTurnInItsBattleScene(Type type, string npc, string battleScene, string answer)
     {
         LoadTyper(type, "Someone else");
@@ -105,21 +103,21 @@ public class TyperTests : GameTest
 
     [Theory]
     [InlineData(typeof(Typer), "Keep trying!")]
-    [InlineData(typeof(TyperIntegers), "<color=#FF0000>q</color>")]
+    [InlineData(typeof(TyperIntegers), "int z = x <color=#FF0000>-</color> y;", "int z = x - y;")]
     [InlineData(typeof(TyperDouble), "<color=#FF0000>q</color>")]
     [InlineData(typeof(TyperBoss), "<color=#FF0000>q</color>")]
     [InlineData(typeof(TyperIf), "<color=#FF0000>q</color>")]
-    [InlineData(typeof(TyperElseIf), "Incorrect input. Try again:\n<color=#FF0000>qq\n</color>")]
+    [InlineData(typeof(TyperElseIf), "Incorrect input. Try again:\n<color=#FF0000>qq</color>")]
     [InlineData(typeof(TyperIfElseIf), "Incorrect input. You typed:\nqq")]
     [InlineData(typeof(TyperCondiBoss), "<color=#FF0000>q</color>")]
     [InlineData(typeof(TyperLoop), "Keep trying!")]
     [InlineData(typeof(TyperWhileLoop), "<color=#FF0000>q</color>")]
     [InlineData(typeof(TyperDoWhileLoop), "<color=#FF0000>q</color>")]
     [InlineData(typeof(LoopingBossTyper), "<color=#FF0000>q</color>")]
-    public void AWrongAnswerIsMarkedAndKeepsTheQuiz(Type type, string marking)
+    public void AWrongAnswerIsMarkedAndKeepsTheQuiz(Type type, string marking, string answer = "qq")
     {
         LoadTyper(type, "Someone else");
-        Answer("qq");
+        Answer(answer);
         Assert.Contains(marking, Out("sample").text);
         Assert.Equal(0, IsCorrect);
         Assert.Equal("Typer", ActiveScene);
@@ -132,17 +130,18 @@ public class TyperTests : GameTest
     [InlineData(typeof(TyperIf))]
     [InlineData(typeof(TyperElseIf))]
     [InlineData(typeof(TyperIfElseIf))]
+    [InlineData(typeof(TyperCondiBoss))]
     [InlineData(typeof(TyperLoop))]
+    [InlineData(typeof(TyperWhileLoop))]
     [InlineData(typeof(TyperDoWhileLoop))]
     [InlineData(typeof(LoopingBossTyper))]
-    public void ShiftEnterTypesTwoNewlinesAndBackspaceTakesOneBack(Type type)
+    public void ShiftEnterTypesANewlineAndBackspaceTakesOneBack(Type type)
     {
         LoadTyper(type, "Someone else");
         Answer("ab\nc", false);
         Host.Press(KeyCode.Backspace);
         Host.Frame();
-        // the "\n" Unity types for Return, and the one the quiz adds for Shift+Enter
-        Assert.Equal("ab\n\n", Out("playerInputOutput").text);
+        Assert.Equal("ab\n", Out("playerInputOutput").text);
     }
 
     [Fact]
@@ -154,7 +153,7 @@ public class TyperTests : GameTest
         Host.Press(KeyCode.Return);
         Host.Frame();
         Assert.Equal("Keep trying!", Out("sample").text);
-        Assert.Equal("a\n", Out("playerInputOutput").text);
+        Assert.Equal("a", Out("playerInputOutput").text);
     }
 
     [Theory]
@@ -169,22 +168,77 @@ public class TyperTests : GameTest
     [InlineData(typeof(TyperWhileLoop), "Cult2", "BattleScene8")]
     [InlineData(typeof(TyperDoWhileLoop), "Cult3", "BattleScene9")]
     [InlineData(typeof(LoopingBossTyper), "NecroBoss", "BattleSceneBoss3")]
-    public void ASkipGivesTheEnemyTheTurnAndTwoAreAllowedPerVisit(Type type, string npc, string battleScene)
+    public void ASkipGivesTheEnemyTheTurnAndTwoAreAllowedAcrossVisits(Type type, string npc, string battleScene)
     {
+        LoadTyper(type, "Someone else");
+        Skip();
+        Assert.NotEqual("", Out("syntaxToTypeOutput").text);
+        Assert.False(BattleSystem.playerSkippedTurn);
+
         LoadTyper(type, npc);
+        string second = Out("syntaxToTypeOutput").text;
+        Assert.Equal("Remaining skips: 1", Out("displayMistakesOutput").text);
         Skip();
         Assert.True(BattleSystem.playerSkippedTurn);
         Assert.Equal(battleScene, ActiveScene);
 
-        LoadTyper(type, "Someone else");
-        Skip();
-        string second = Out("syntaxToTypeOutput").text;
-        Skip();
+        LoadTyper(type, npc);
         Assert.NotEqual(second, Out("syntaxToTypeOutput").text);
-        Assert.Equal("Remaining skips: 0", Out("displayMistakesOutput").text);
         Skip();
         Assert.Equal("No more skips remaining!", Out("displayMistakesOutput").text);
         Assert.False(BattleSystem.playerSkippedTurn);
+        Assert.Equal("Typer", ActiveScene);
+    }
+
+    static void AtQuestion(Type type, int index)
+    {
+        type.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Single(f => f.Name.EndsWith("QuestionIndex")).SetValue(null, index);
+    }
+
+    [Theory]
+    [InlineData(typeof(Typer), "NPC", "BattleScene", "person1 person2")]
+    [InlineData(typeof(TyperIntegers), "NPC (1)", "BattleScene2", "5")]
+    [InlineData(typeof(TyperDouble), "NPC (2)", "BattleScene3", "double OverAllPoints BossHealth BossMana")]
+    [InlineData(typeof(TyperBoss), "OgreBoss", "BattleSceneBoss1", "double area = pi * radius * radius;\nSystem.out.println(area);")]
+    [InlineData(typeof(TyperIf), "Miner1", "BattleScene4", "Failed")]
+    [InlineData(typeof(TyperIfElseIf), "Miner3", "BattleScene6", "Miles >= Reach")]
+    [InlineData(typeof(TyperLoop), "Cult1", "BattleScene7", "HEAL 50")]
+    [InlineData(typeof(TyperWhileLoop), "Cult2", "BattleScene8", "while (LargeAmount >= NewCounter)")]
+    [InlineData(typeof(LoopingBossTyper), "NecroBoss", "BattleSceneBoss3", "j <= 3")]
+    public void TheLastQuestionWinsTheTurnAndTheQuizGoesOn(Type type, string npc, string battleScene, string answer)
+    {
+        AtQuestion(type, 4);
+        LoadTyper(type, npc);
+        Answer(answer);
+        Assert.Equal(1, IsCorrect);
+        Assert.Equal(battleScene, ActiveScene);
+
+        LoadTyper(type, npc);
+        Assert.NotEqual("Unknown question.", Out("syntaxToTypeOutput").text);
+        Answer("qq");
+        Assert.Equal(0, IsCorrect);
+    }
+
+    [Theory]
+    [InlineData(typeof(Typer), 3, "The Big Printer does not have any ink left", "Big Printer")]
+    [InlineData(typeof(TyperElseIf), 4, "Too much People", "It's good to go")]
+    [InlineData(typeof(TyperIfElseIf), 3, "Very low number", "this is the exact number")]
+    [InlineData(typeof(TyperWhileLoop), 3, "while (AmountNum <= Newcounter)", "while (AmountNum <= counter)")]
+    [InlineData(typeof(TyperDoWhileLoop), 0, "do \"FIREBALL\" while (count <= 5);", "do FIREBALL while (count < 5);")]
+    [InlineData(typeof(LoopingBossTyper), 0, "i <= 5; i++", "i < 5; i++")]
+    [InlineData(typeof(LoopingBossTyper), 1, "Counting: 1\nCounting: 2\nCounting: 3", "Counting: 1")]
+    [InlineData(typeof(LoopingBossTyper), 3, "Number: 1\nNumber: 2", "Number: 1\nNumber: 2\nNumber: 3\nNumber: 4\nNumber: 5")]
+    public void TheRightAnswerIsTakenAndAWrongOneRefused(Type type, int question, string right, string wrong)
+    {
+        AtQuestion(type, question);
+        LoadTyper(type, "Someone else");
+        Answer(wrong);
+        Assert.Equal(0, IsCorrect);
+
+        AtQuestion(type, question);
+        LoadTyper(type, "Someone else");
+        Answer(right);
+        Assert.Equal(1, IsCorrect);
     }
 
     void Skip()
@@ -207,6 +261,23 @@ public class TyperTests : GameTest
         Assert.Equal("Time's up!", Out("timerText").text);
         Assert.True(BattleSystem.playerSkippedTurn);
         Assert.Equal(battleScene, ActiveScene);
+    }
+
+    [Theory]
+    [InlineData(typeof(Typer))]
+    [InlineData(typeof(TyperDouble))]
+    [InlineData(typeof(TyperBoss))]
+    public void ANewQuestionRestartsTheCountdown(Type type)
+    {
+        LoadTyper(type, "Someone else");
+        Skip();
+        Host.Run(30, 0.5f);
+        Skip();
+        string prompt = Out("syntaxToTypeOutput").text, skips = Out("displayMistakesOutput").text;
+        Host.Run(61, 0.5f);
+        Assert.Equal("Time Left: 29s", Out("timerText").text);
+        Assert.Equal(prompt, Out("syntaxToTypeOutput").text);
+        Assert.Equal(skips, Out("displayMistakesOutput").text);
     }
 
     [Fact]
