@@ -223,13 +223,14 @@ public class LoopingBossTyper : MonoBehaviour
         else
         {
             // Logic to determine and highlight each character based on correctness
+            string expectedAnswer = GetExpectedAnswerForLoopQuestion(questionIndex);
             for (int i = 0; i < typedInput.Length; i++)
             {
-                // Characters are compared with the pattern text itself, escapes included. For
-                // question 0, "i<5" shows a green i, then a red < and a red 5 against \ and s.
-                if (i < patternToMatch.Length)
+                // Characters are compared with a sample answer. For question 0, "i<5" shows a green
+                // i, then a red < and a red 5 against the space and <.
+                if (i < expectedAnswer.Length)
                 {
-                    if (typedInput[i] == patternToMatch[i])
+                    if (typedInput[i] == expectedAnswer[i])
                     {
                         highlightedText += $"<color=#00FF00>{typedInput[i]}</color>"; // Green for correct character
                     }
@@ -244,16 +245,34 @@ public class LoopingBossTyper : MonoBehaviour
                 }
             }
 
-            // Highlight any remaining characters in the pattern as red
-            for (int i = typedInput.Length; i < patternToMatch.Length; i++)
+            // Highlight any remaining characters in the sample answer as red
+            for (int i = typedInput.Length; i < expectedAnswer.Length; i++)
             {
-                // Pattern characters beyond the typed length are shown in red, so the display can
-                // include regex syntax.
-                highlightedText += $"<color=#FF0000>{patternToMatch[i]}</color>"; // Red for missing character in input
+                // Answer characters beyond the typed length are shown in red.
+                highlightedText += $"<color=#FF0000>{expectedAnswer[i]}</color>"; // Red for missing character in input
             }
         }
 
         return highlightedText;
+    }
+
+    string GetExpectedAnswerForLoopQuestion(int questionIndex)
+    {
+        switch (questionIndex)
+        {
+            case 0:
+                return "i <= 5; i++";
+            case 1:
+                return "Counting: 1\nCounting: 2\nCounting: 3";
+            case 2:
+                return "battery < 100";
+            case 3:
+                return "Number: 1\nNumber: 2";
+            case 4:
+                return "j <= 3";
+            default:
+                return string.Empty;
+        }
     }
 
     string GetRegexPatternForLoopQuestion(int questionIndex)

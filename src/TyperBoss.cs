@@ -269,12 +269,11 @@ public class TyperBoss : MonoBehaviour
         }
         else
         {
-            // Compares the input character by character with the regex source text rather than a
-            // sample answer, so escapes such as "\s" in the pattern also turn correctly typed
-            // characters red.
+            // Compares the input character by character with a sample answer to the question.
+            string expectedAnswer = GetExpectedAnswerForBossQuestion(questionIndex);
             for (int i = 0; i < typedInput.Length; i++)
             {
-                if (i < expectedPattern.Length && typedInput[i] == expectedPattern[i])
+                if (i < expectedAnswer.Length && typedInput[i] == expectedAnswer[i])
                 {
                     highlightedInput += typedInput[i];
                 }
@@ -311,6 +310,25 @@ public class TyperBoss : MonoBehaviour
             case 4:
                 return @"double\s+area\s*=\s*pi\s*\*\s*radius\s*\*\s*radius;\s*(\n\s*)*System\.out\.(println|print)\s*\(\s*area\s*\);";
 
+            default:
+                return string.Empty;
+        }
+    }
+
+    private string GetExpectedAnswerForBossQuestion(int questionIndex)
+    {
+        switch (questionIndex)
+        {
+            case 0:
+                return "System.out.println(\"Hello, \" + name + \"!\");";
+            case 1:
+                return "int divided = 100;\nint divisor = 2;\ndivided divisor";
+            case 2:
+                return "double total = price + (price * tax);\nSystem.out.println(total);";
+            case 3:
+                return "System.out.println(name + \" is \" + age + \" years old.\");";
+            case 4:
+                return "double area = pi * radius * radius;\nSystem.out.println(area);";
             default:
                 return string.Empty;
         }

@@ -198,11 +198,11 @@ public class TyperCondiBoss : MonoBehaviour
         }
         else
         {
-            // Compares characters against the regex source text, so metacharacters such as "\s"
-            // mark correct characters red.
+            // Compares characters against a sample answer to the question.
+            string expectedAnswer = GetExpectedAnswerForCondiBossQuestion(questionIndex);
             for (int i = 0; i < typedInput.Length; i++)
             {
-                if (i < expectedPattern.Length && typedInput[i] == expectedPattern[i])
+                if (i < expectedAnswer.Length && typedInput[i] == expectedAnswer[i])
                 {
                     highlightedInput += typedInput[i];
                 }
@@ -214,6 +214,25 @@ public class TyperCondiBoss : MonoBehaviour
         }
 
         return highlightedInput;
+    }
+
+    private string GetExpectedAnswerForCondiBossQuestion(int questionIndex)
+    {
+        switch (questionIndex)
+        {
+            case 0:
+                return "Positive\nNot Positive";
+            case 1:
+                return "High";
+            case 2:
+                return "score >= 90\nscore >= 75";
+            case 3:
+                return "num % 2 == 0";
+            case 4:
+                return "apple";
+            default:
+                return string.Empty;
+        }
     }
 
     private string GetRegexPatternForCondiBossQuestion(int questionIndex)

@@ -274,7 +274,7 @@ public class TyperDoWhileLoop : MonoBehaviour
             highlightedInput = "<color=#00FF00>" + typedInput + "</color>";
             isDoWhileLoopCodeComplete = true;
 
-            // The index is 0 to 4 at this point, so the index is always incremented here.
+            // Questions 0 to 4 advance; once all five are done, an answer still wins the turn.
             if (currentDoWhileLoopQuestionIndex < 5)
             {
                 currentDoWhileLoopQuestionIndex++;
@@ -291,16 +291,21 @@ public class TyperDoWhileLoop : MonoBehaviour
             else
             {
                 highlightedInput += "\n<color=#00FF00>Congratulations! You've completed the challenge!</color>"; 
+                isCorrect = 1;
+                if (DialogueTrigger.npcHIT == "Cult3")
+                {
+                    SceneManager.LoadScene("BattleScene9");
+                }
             }
         }
         else
         {
-            // Compares the input by character position with the raw regex text, not with a
-            // matching answer; characters equal to the pattern text stay plain and all others turn
-            // red.
+            // Compares the input by character position with a sample answer; characters equal to
+            // it stay plain and all others turn red.
+            string expectedAnswer = GetExpectedAnswerForWhileLoopQuestion(questionIndex);
             for (int i = 0; i < typedInput.Length; i++)
             {
-                if (i < pattern.Length && typedInput[i] == pattern[i])
+                if (i < expectedAnswer.Length && typedInput[i] == expectedAnswer[i])
                 {
                     highlightedInput += typedInput[i];
                 }
@@ -312,6 +317,25 @@ public class TyperDoWhileLoop : MonoBehaviour
         }
 
         return highlightedInput;
+    }
+
+    private string GetExpectedAnswerForWhileLoopQuestion(int questionIndex)
+    {
+        switch (questionIndex)
+        {
+            case 0:
+                return "do \"FIREBALL\" while (count <= 5);";
+            case 1:
+                return "Health: 95\nHealth: 100\nFull health";
+            case 2:
+                return "while (countdown > 0)";
+            case 3:
+                return "while (Burn <= Duration);";
+            case 4:
+                return "HIT!";
+            default:
+                return string.Empty;
+        }
     }
 
     private string GetRegexPatternForWhileLoopQuestion(int questionIndex)

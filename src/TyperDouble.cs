@@ -337,11 +337,10 @@ public class TyperDouble : MonoBehaviour
     /// </summary>
     private string ValidateAndHighlightDoubleInput(string typedInput, int questionIndex)
     {
-        string expectedPattern = GetRegexPatternForQuestion(questionIndex);
+        string expectedPattern = GetExpectedAnswerForQuestion(questionIndex);
         string highlightedInput = string.Empty;
 
-        // Compares with the regex source text, so "\s" and other escapes mark correct characters
-        // red.
+        // Compares with a sample answer to the question, character by character.
         for (int i = 0; i < typedInput.Length; i++)
         {
             if (i < expectedPattern.Length && typedInput[i] == expectedPattern[i])
@@ -379,6 +378,25 @@ public class TyperDouble : MonoBehaviour
                 return string.Empty;
             }
     }
+    private string GetExpectedAnswerForQuestion(int questionIndex)
+    {
+        switch (questionIndex)
+        {
+            case 0:
+                return "double dmg = fire * crit;";
+            case 1:
+                return "24.25";
+            case 2:
+                return "DAMAGE CRIT";
+            case 3:
+                return "160.28";
+            case 4:
+                return "double OverAllPoints BossHealth BossMana";
+            default:
+                return string.Empty;
+        }
+    }
+
     /// <summary>
     /// Stops the earlier countdown before starting a new one, so only one runs.
     /// </summary>

@@ -296,11 +296,11 @@ public class TyperIf : MonoBehaviour
         else
         {
             // Highlight errors character by character
+            string expectedAnswer = GetExpectedAnswerForQuestion(questionIndex);
             for (int i = 0; i < typedInput.Length; i++)
             {
-                // Compares the input by character position with the raw regex text, so a correct
-                // answer may still show red characters.
-                if (i < pattern.Length && typedInput[i] == pattern[i])
+                // Compares the input by character position with a sample answer to the question.
+                if (i < expectedAnswer.Length && typedInput[i] == expectedAnswer[i])
                 {
                     highlightedInput += typedInput[i];
                 }
@@ -312,6 +312,25 @@ public class TyperIf : MonoBehaviour
         }
 
         return highlightedInput;
+    }
+
+    private string GetExpectedAnswerForQuestion(int questionIndex)
+    {
+        switch (questionIndex)
+        {
+            case 0:
+                return "same equal number";
+            case 1:
+                return "age >= 18";
+            case 2:
+                return "I have budget";
+            case 3:
+                return "if (TotalCredit >= 300)";
+            case 4:
+                return "Failed";
+            default:
+                return string.Empty;
+        }
     }
 
     private string GetRegexPatternForQuestion(int questionIndex)

@@ -161,12 +161,12 @@ public class TyperWhileLoop : MonoBehaviour
         }
         else
         {
-            // Per-character colouring compares against the regex text itself, not against an
-            // expected answer, so only characters that equal the pattern at the same position stay
-            // uncoloured.
+            // Per-character colouring compares against a sample answer, so only characters that
+            // equal it at the same position stay uncoloured.
+            string expectedAnswer = GetExpectedAnswerForWhileLoopQuestion(questionIndex);
             for (int i = 0; i < typedInput.Length; i++)
             {
-                if (i < regexPattern.Length && typedInput[i] == regexPattern[i])
+                if (i < expectedAnswer.Length && typedInput[i] == expectedAnswer[i])
                 {
                     highlightedInput += typedInput[i];
                 }
@@ -178,6 +178,25 @@ public class TyperWhileLoop : MonoBehaviour
         }
 
         return highlightedInput;
+    }
+
+    string GetExpectedAnswerForWhileLoopQuestion(int questionIndex)
+    {
+        switch (questionIndex)
+        {
+            case 0:
+                return "while (y > 0) CHARGE y--;";
+            case 1:
+                return "enemy hit\nenemy hit\nenemy dead";
+            case 2:
+                return "manaleft >= 0";
+            case 3:
+                return "while (AmountNum <= Newcounter)";
+            case 4:
+                return "while (LargeAmount >= NewCounter)";
+            default:
+                return string.Empty;
+        }
     }
 
     /// <summary>

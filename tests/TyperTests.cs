@@ -219,6 +219,16 @@ public class TyperTests : GameTest
         Assert.Equal(0, IsCorrect);
     }
 
+    [Fact]
+    public void AfterAllDoWhileQuestionsAnAnswerStillReturnsToTheBattle()
+    {
+        AtQuestion(typeof(TyperDoWhileLoop), 5);
+        LoadTyper(typeof(TyperDoWhileLoop), "Cult3");
+        Answer("done");
+        Assert.Equal(1, TyperDoWhileLoop.isCorrect);
+        Assert.Equal("BattleScene9", ActiveScene);
+    }
+
     [Theory]
     [InlineData(typeof(Typer), 3, "The Big Printer does not have any ink left", "Big Printer")]
     [InlineData(typeof(TyperElseIf), 4, "Too much People", "It's good to go")]
