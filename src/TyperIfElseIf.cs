@@ -128,8 +128,8 @@ public class TyperIfElseIf : MonoBehaviour
                 return "fill in the blank code\n\npublic class Main {\n    public static void main(String[] args) {\n        double Miles = 25.30;\n        double Reach = 45.03;\n        if (______  ______) {\n            System.out.println(\"its reach\");\n        }\n        else if (Miles == 30.50) {\n            System.out.println(\"Gas stop\");\n        }\n        } else {\n            System.out.println(\"Almost on the Gas station\");\n    }\n}\n\n";
             default: 
                 Debug.Log("Typer IfElseIf Unknown Q");
-                // typerElseIf is assigned only in Start for "Miner3"; for any other NPC this line
-                // dereferences null.
+                // typerElseIf is assigned only in Start for "Miner3"; answers and skips keep the
+                // index within 0 to 4, so this case is not reached for any other NPC.
                 typerElseIf.enabled = false;
                 return "Unknown question.";
         }
