@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class ChangeBackground : MonoBehaviour
 {
-    //1.Declare a GameObject variable named e1
     public GameObject e1;
     public GameObject e2;
 

@@ -9,8 +9,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class ChangeDL : MonoBehaviour
 {
-    //1.Declare a TextMeshProUGUI variable named dialogueHeadText and dialogueText
-
     public TextMeshProUGUI dialogueHeadText;
     public TextMeshProUGUI dialogueText;
     private int i = 0;

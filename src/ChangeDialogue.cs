@@ -8,8 +8,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class ChangeDialogue : MonoBehaviour
 {
-    //1.Declare a TextMeshProUGUI variable named dialogueHeadText and dialogueText
-
     public TextMeshProUGUI dialogueHeadText;
     public TextMeshProUGUI dialogueText;
     private int i = 0;

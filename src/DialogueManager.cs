@@ -27,11 +27,11 @@ public class DialogueManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        dialogueBox.SetActive(false); // pt 2
+        dialogueBox.SetActive(false);
 
         // The first manager to start becomes Instance. Later ones still run but are not reachable
         // through Instance.
-        if (Instance == null) // pt.1
+        if (Instance == null)
         {
             Instance = this;
         }
@@ -40,7 +40,7 @@ public class DialogueManager : MonoBehaviour
     {
         isDialogueActive = true;
         
-        dialogueBox.SetActive(true); // pt 2 then go to dialoguetrigger script
+        dialogueBox.SetActive(true);
         
         // The queue is cleared so lines left over from an unfinished dialogue do not carry into
         // this one.

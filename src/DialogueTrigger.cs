@@ -10,7 +10,7 @@ public class DialogueCharacter
     public string name;
 }
 
-[System.Serializable] // this pertains pt1.1
+[System.Serializable]
 public class DialogueLine
 {
     public DialogueCharacter character;
@@ -22,7 +22,7 @@ public class DialogueLine
     public string line;
 }
 
-[System.Serializable] // ok pt1
+[System.Serializable]
 public class Dialogue
 {
     public List<DialogueLine> dialogueLines = new List<DialogueLine>();
