@@ -61,7 +61,7 @@ public class BattleHUD : MonoBehaviour
     {
         // Example: 30 of 120 HP on a 200-wide bar gives 0.25 × 200 = 50. A maxHP of zero yields
         // infinity or NaN.
-        float percentHealth = (float)currentHP / (float)maxHP;
+        float percentHealth = (float)currentHP / maxHP;
         float percentBarWidth = hpmaxBarWidth * percentHealth;
         // Only the width changes and the height is kept. The bar resizes around its pivot, which
         // decides which end stays fixed.
@@ -71,7 +71,7 @@ public class BattleHUD : MonoBehaviour
     private void UpdateMPBar(int currentMP, int maxMP)
     {
         //percent of how much mana that the player has
-        float percentMana = (float)currentMP / (float)maxMP;
+        float percentMana = (float)currentMP / maxMP;
         //updates the size of the mana orb
         float percentBarWidth = mpmaxBarWidth * percentMana;
         mpBarRect.sizeDelta = new Vector2(percentBarWidth, mpBarRect.sizeDelta.y);

@@ -203,9 +203,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
             }
             else if(playerUnit.currentMP <= 0){ //if the player has no more mp!
                     dialogueText.text = "Not enough MP! Use an MP potion to replenish your MP.";
-                    new WaitForSeconds(1.5f);
                     StartCoroutine(WaitAndReturnToPlayerTurn());
-                    new WaitForSeconds(1.5f);
                     yield return new WaitForSeconds(2f);
                     yield break;
             }
@@ -438,9 +436,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
         if(Unit.playerCurrentMP <= 0)
         {
             dialogueText.text = "Not enough MP! Use an MP potion to replenish your MP.";
-            new WaitForSeconds(1.5f);
             StartCoroutine(WaitAndReturnToPlayerTurn());
-            new WaitForSeconds(1.5f);
             return;
         }
         
@@ -462,9 +458,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
         if(Unit.playerCurrentMP <= 0)
         {
             dialogueText.text = "Not enough MP! Use an MP potion to replenish your MP.";
-            new WaitForSeconds(1.5f);
             StartCoroutine(WaitAndReturnToPlayerTurn());
-            new WaitForSeconds(1.5f);
             return;
         }
 
@@ -487,9 +481,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
         else 
         {
             dialogueText.text = "No charges left";
-            new WaitForSeconds(1.5f);
             StartCoroutine(WaitAndReturnToPlayerTurn());
-            new WaitForSeconds(1.5f);
             return;
         }
         DisableButtons();
