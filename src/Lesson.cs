@@ -30,7 +30,7 @@ public class Lesson : MonoBehaviour
     /// Static, so the queue is shared by every Lesson and outlives scene loads. LessonBox dequeues
     /// from it.
     /// </summary>
-    public static Queue<LessonLine> lines2 = new Queue<LessonLine>();
+    public static Queue<LessonLine> lines = new Queue<LessonLine>();
     public LessonList lessonList;
 
     void Start()
@@ -43,11 +43,11 @@ public class Lesson : MonoBehaviour
     {
         BattleSystem.resetWin();
         // Leftover lines from an earlier lesson would otherwise be shown ahead of these.
-        lines2.Clear();
+        lines.Clear();
 
-        foreach (LessonLine lesson2 in lessonList.lessonLines)
+        foreach (LessonLine lessonLine in lessonList.lessonLines)
         {
-            lines2.Enqueue(lesson2);
+            lines.Enqueue(lessonLine);
         }
     }
 

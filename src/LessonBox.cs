@@ -61,14 +61,14 @@ public class LessonBox : MonoBehaviour
     /// </summary>
     public void LessonNext()
     {
-        if (Lesson.lines2.Count == 0) // no more lesson lines
+        if (Lesson.lines.Count == 0) // no more lesson lines
         {
             //end lesson
             lessonBox.transform.localScale = new Vector3(0, 0, 0);
             return;
         }
 
-        LessonLine currentLine = Lesson.lines2.Dequeue();
+        LessonLine currentLine = Lesson.lines.Dequeue();
 
         subjectText.text = currentLine.subject.topic;
 
