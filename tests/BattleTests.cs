@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The turn-based battle (J17 to J20) and the lesson after it (J36).</summary>
+/// <summary>The turn-based battle and the lesson after it.</summary>
 public class BattleTests : GameTest
 {
     Battle battle;
@@ -22,7 +22,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void J17_ACorrectAnswerHitsTheEnemyThenTheEnemyHitsBack()
+    public void ACorrectAnswerHitsTheEnemyThenTheEnemyHitsBack()
     {
         LoadBattle(1);
         Assert.Equal("An enemy Boar approaches...", battle.dialogue.text);
@@ -108,7 +108,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void J18_BattleActionsAttackHealAndCharge()
+    public void BattleActionsAttackHealAndCharge()
     {
         LoadBattle(0);
         Host.Run(2);
@@ -192,7 +192,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void J19_APotionHealsInBattleAndLeavesTheInventory()
+    public void APotionHealsInBattleAndLeavesTheInventory()
     {
         InventoryManager inventory = null;
         DialogueTrigger.npcHIT = "NPC";
@@ -232,7 +232,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void J20_TheEnemyFlashesWhenACorrectAnswerLands()
+    public void TheEnemyFlashesWhenACorrectAnswerLands()
     {
         LoadBattle(1);
         Color own = battle.enemySprite.color;
@@ -262,7 +262,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void J36_AWonBattleShowsTheNpcsLessonLineByLine()
+    public void AWonBattleShowsTheNpcsLessonLineByLine()
     {
         BattleSystem.win = true;
         LoadWorldWithLesson();

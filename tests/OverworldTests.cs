@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
 
-/// <summary>The overworld: moving, enemies, NPCs, exits, encounters and the inventory (J8 to J16).</summary>
+/// <summary>The overworld: moving, enemies, NPCs, exits, encounters and the inventory.</summary>
 public class OverworldTests : GameTest
 {
     GameObject player, dialogBox;
@@ -37,7 +37,7 @@ public class OverworldTests : GameTest
     static InputAction.CallbackContext Input(object value, InputActionPhase phase) => new InputAction.CallbackContext(value, phase);
 
     [Fact]
-    public void J8_ThePlayerMovesFacesAndAttacks()
+    public void ThePlayerMovesFacesAndAttacks()
     {
         World("World 1.1");
         PlayerController controller = player.GetComponent<PlayerController>();
@@ -67,7 +67,7 @@ public class OverworldTests : GameTest
     }
 
     [Fact]
-    public void J9_AChasingEnemyClosesInOnlyWhenNear()
+    public void AChasingEnemyClosesInOnlyWhenNear()
     {
         AIChase chaser = null;
         Load("World 1.1", () =>
@@ -87,7 +87,7 @@ public class OverworldTests : GameTest
     }
 
     [Fact]
-    public void J10_AnEnemyWalksUpAttacksAndCoolsDown()
+    public void AnEnemyWalksUpAttacksAndCoolsDown()
     {
         Enemy enemy = null;
         Load("World 1.1", () =>
@@ -137,7 +137,7 @@ public class OverworldTests : GameTest
     }
 
     [Fact]
-    public void J11_TalkingToABattleNpcLeadsToItsBattle()
+    public void TalkingToABattleNpcLeadsToItsBattle()
     {
         WorldWithNpc("NPC (1)");
         npc.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
@@ -187,7 +187,7 @@ public class OverworldTests : GameTest
     }
 
     [Fact]
-    public void J12_WorldExitsFollowTheRoute()
+    public void WorldExitsFollowTheRoute()
     {
         World("World 1.2");
         Touching("Exit", "NextWorld");
@@ -224,7 +224,7 @@ public class OverworldTests : GameTest
     }
 
     [Fact]
-    public void J13_TouchingAWildEnemyStartsItsBattle()
+    public void TouchingAWildEnemyStartsItsBattle()
     {
         Host.AddScene("BoarBattle", 0, null);
         Host.AddScene("GoblinBattle", 12, null);
@@ -250,7 +250,7 @@ public class OverworldTests : GameTest
     }
 
     [Fact]
-    public void J14_APickupTakesWhatFitsAndStaysWithTheRest()
+    public void APickupTakesWhatFitsAndStaysWithTheRest()
     {
         Item big = null, small = null;
         World("World 1.1", () =>
@@ -291,7 +291,7 @@ public class OverworldTests : GameTest
     }
 
     [Fact]
-    public void J15_TheInventoryButtonTogglesTheWindowAndItCanBeRemoved()
+    public void TheInventoryButtonTogglesTheWindowAndItCanBeRemoved()
     {
         InventoryButton button = null;
         InventoryDestroy remover = null;
@@ -311,7 +311,7 @@ public class OverworldTests : GameTest
     }
 
     [Fact]
-    public void J16_TheEnemyAliveListCoversEveryEnemyOfTheWorld()
+    public void TheEnemyAliveListCoversEveryEnemyOfTheWorld()
     {
         WorldWithEnemies();
         EnemyInfo info = enemies[0].GetComponent<EnemyInfo>();

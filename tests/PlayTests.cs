@@ -4,11 +4,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Help, pause, options, exit, drag and drop, persistent objects and units (J37 to J42).</summary>
+/// <summary>Help, pause, options, exit, drag and drop, persistent objects and units.</summary>
 public class PlayTests : GameTest
 {
     [Fact]
-    public void J37_HelpOpensAndClosesAndItsMessageCoversTheButtons()
+    public void HelpOpensAndClosesAndItsMessageCoversTheButtons()
     {
         HelpMenu help = null;
         HelpMenuBattleScene battleHelp = null;
@@ -45,7 +45,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J38_EscapePausesAndContinuesAndTheMenuButtonLeaves()
+    public void EscapePausesAndContinuesAndTheMenuButtonLeaves()
     {
         PauseMenu pause = null;
         PauseMenu.isPaused = false;
@@ -73,7 +73,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J39_OptionsToggleAndExitSavesTheGame()
+    public void OptionsToggleAndExitSavesTheGame()
     {
         OptionExit options = null;
         Exit exit = null;
@@ -98,7 +98,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J40_DragMovesByTheScaledDeltaAndResetPutsItBack()
+    public void DragMovesByTheScaledDeltaAndResetPutsItBack()
     {
         DragNDrop drag = null;
         CanvasGroup group = null;
@@ -135,7 +135,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J41_TheFirstMusicAndPersistentObjectsOutliveSceneLoads()
+    public void TheFirstMusicAndPersistentObjectsOutliveSceneLoads()
     {
         SceneWithMusic("MainMenueScene");
         GameObject firstMusic = music, firstSlot = slot;
@@ -147,7 +147,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J42_UnitsClampTheirStatsAndCountTheirDead()
+    public void UnitsClampTheirStatsAndCountTheirDead()
     {
         PlayerUnit player = Make<PlayerUnit>("Player");
         player.maxHP = player.maxMP = 100;

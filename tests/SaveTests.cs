@@ -23,7 +23,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J1_MainMenuStartsANewGameThenContinuesTheSave()
+    public void MainMenuStartsANewGameThenContinuesTheSave()
     {
         Unit.playerCurrentHP = 10;
         Unit.boarCurrentHP = 5;
@@ -85,7 +85,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J2_SavedWorldsRestoreThePlayerAndDefeatedEnemies()
+    public void SavedWorldsRestoreThePlayerAndDefeatedEnemies()
     {
         Host.AddScene("World 1.2", 40, World);
         Host.AddScene("BattleScene", 0, () => BuildBattle("boar-1"));

@@ -5,7 +5,7 @@ using Xunit;
 public class StartTests : GameTest
 {
     [Fact]
-    public void J0_TheExamplePlaysTheOpeningThroughTheGame()
+    public void TheExamplePlaysTheOpeningThroughTheGame()
     {
         Typer.resetCurrentQuestionIndex();
         TextWriter console = Console.Out;

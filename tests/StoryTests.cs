@@ -3,13 +3,13 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Storyboards, backdrops, slide panels and scene buttons (J3 to J7).</summary>
+/// <summary>Storyboards, backdrops, slide panels and scene buttons.</summary>
 public class StoryTests : GameTest
 {
     TextMeshProUGUI head, line;
 
     [Fact]
-    public void J3_TheIntroStoryboardStepsBothWaysThenLoadsTheFirstWorld()
+    public void TheIntroStoryboardStepsBothWaysThenLoadsTheFirstWorld()
     {
         ChangeDL story = null;
         Load("Storyboard 1", () =>
@@ -38,7 +38,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J4_TheEndingTellsElevenLinesThenReturnsToTheMenu()
+    public void TheEndingTellsElevenLinesThenReturnsToTheMenu()
     {
         ChangeDialogue story = null;
         Load("EndingScene", () =>
@@ -58,7 +58,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J5_TheBackdropChangesEveryOneAndAHalfSeconds()
+    public void TheBackdropChangesEveryOneAndAHalfSeconds()
     {
         GameObject[] e = new GameObject[2], f = new GameObject[3];
         Load("MainMenueScene", () =>
@@ -84,7 +84,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J6_SlidePanelsShowOneElementAndStopAtTheLast()
+    public void SlidePanelsShowOneElementAndStopAtTheLast()
     {
         GameObject[] slides = { null, null, null };
         ChangeBG panels = null;
@@ -109,7 +109,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J7_SceneButtonsLoadTheirScenes()
+    public void SceneButtonsLoadTheirScenes()
     {
         WorldButtons buttons = null;
         SceneLoader loader = null;

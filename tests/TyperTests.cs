@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The coding quizzes of the "Typer" scene (J21 to J35).</summary>
+/// <summary>The coding quizzes of the "Typer" scene.</summary>
 public class TyperTests : GameTest
 {
     MonoBehaviour typer;
@@ -73,19 +73,19 @@ public class TyperTests : GameTest
     }
 
     [Theory]
-    [InlineData(typeof(Typer), "NPC", "BattleScene", "System.out.println(\"FIREBALL\");")]                        // J21
-    [InlineData(typeof(TyperIntegers), "NPC (1)", "BattleScene2", "int z = x + y;")]                             // J22
-    [InlineData(typeof(TyperDouble), "NPC (2)", "BattleScene3", "double dmg = fire * crit;")]                    // J23
-    [InlineData(typeof(TyperBoss), "OgreBoss", "BattleSceneBoss1", "System.out.println(\"Hello, \" + name + \"!\")")] // J24
-    [InlineData(typeof(TyperIf), "Miner1", "BattleScene4", "same equal number")]                                 // J25
-    [InlineData(typeof(TyperElseIf), "Miner2", "BattleScene5", "score > passingScore\nStill proud of you")]     // J26
-    [InlineData(typeof(TyperIfElseIf), "Miner3", "BattleScene6", "A > 10, This number is higher than 10, else")] // J27
-    [InlineData(typeof(TyperCondiBoss), "GoblinKingBoss", "BattleSceneBoss2", "Positive\nNot Positive")]       // J28
-    [InlineData(typeof(TyperLoop), "Cult1", "BattleScene7", "for (int i = 0; i < 5; i++)")]                     // J29
-    [InlineData(typeof(TyperWhileLoop), "Cult2", "BattleScene8", "while (y > 0) CHARGE y--;")]                  // J30
-    [InlineData(typeof(TyperDoWhileLoop), "Cult3", "BattleScene9", "do FIREBALL while (count <= 5);")]          // J31
-    [InlineData(typeof(LoopingBossTyper), "NecroBoss", "BattleSceneBoss3", "i <= 5; i++")]                      // J32
-    public void J21to32_ACorrectAnswerWinsTheTurnInItsBattleScene(Type type, string npc, string battleScene, string answer)
+    [InlineData(typeof(Typer), "NPC", "BattleScene", "System.out.println(\"FIREBALL\");")]
+    [InlineData(typeof(TyperIntegers), "NPC (1)", "BattleScene2", "int z = x + y;")]
+    [InlineData(typeof(TyperDouble), "NPC (2)", "BattleScene3", "double dmg = fire * crit;")]
+    [InlineData(typeof(TyperBoss), "OgreBoss", "BattleSceneBoss1", "System.out.println(\"Hello, \" + name + \"!\")")]
+    [InlineData(typeof(TyperIf), "Miner1", "BattleScene4", "same equal number")]
+    [InlineData(typeof(TyperElseIf), "Miner2", "BattleScene5", "score > passingScore\nStill proud of you")]
+    [InlineData(typeof(TyperIfElseIf), "Miner3", "BattleScene6", "A > 10, This number is higher than 10, else")]
+    [InlineData(typeof(TyperCondiBoss), "GoblinKingBoss", "BattleSceneBoss2", "Positive\nNot Positive")]
+    [InlineData(typeof(TyperLoop), "Cult1", "BattleScene7", "for (int i = 0; i < 5; i++)")]
+    [InlineData(typeof(TyperWhileLoop), "Cult2", "BattleScene8", "while (y > 0) CHARGE y--;")]
+    [InlineData(typeof(TyperDoWhileLoop), "Cult3", "BattleScene9", "do FIREBALL while (count <= 5);")]
+    [InlineData(typeof(LoopingBossTyper), "NecroBoss", "BattleSceneBoss3", "i <= 5; i++")]
+    public void ACorrectAnswerWinsTheTurnInItsBattleScene(Type type, string npc, string battleScene, string answer)
     {
         LoadTyper(type, "Someone else");
         Assert.Equal("", Out("syntaxToTypeOutput").text);
@@ -291,7 +291,7 @@ public class TyperTests : GameTest
     }
 
     [Fact]
-    public void J33_DryrunMarksTheAnswerAfterBackspaceAndEnter()
+    public void DryrunMarksTheAnswerAfterBackspaceAndEnter()
     {
         LoadDryrun();
         Assert.StartsWith("Complete the Java code", Out("syntaxToTypeOutput").text);
@@ -307,7 +307,7 @@ public class TyperTests : GameTest
     }
 
     [Fact]
-    public void J34_SkipButtonSendsTheClickToTheTyperOfTheNpc()
+    public void SkipButtonSendsTheClickToTheTyperOfTheNpc()
     {
         LoadTyper(typeof(TyperIf), "Miner1");
         DialogueTrigger.npcHIT = "Stranger";
@@ -326,7 +326,7 @@ public class TyperTests : GameTest
     }
 
     [Fact]
-    public void J35_QuizTimerCountsDownThenReturnsToTheBattle()
+    public void QuizTimerCountsDownThenReturnsToTheBattle()
     {
         Text timer = null;
         Load("Typer", () => Make<TimerScript>("Timer").timerText = timer = Text("TimerText"));
